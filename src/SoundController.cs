@@ -83,7 +83,7 @@ public class SoundController : MonoBehaviour
         effectSource.pitch = 1f;
     }
 
-    public void ChangeLoopPitch(int velocity){
+    public void ChangeLoopPitch(float velocity){
         float multiplier = 1f;
         // Velocity 100 per pitch unit: below 1 it is lifted by 1, e.g. 50 gives 1.5; 150 stays
         // 1.5; capped at 3 from velocity 300 up. Negative velocities can give values below 1 or
@@ -136,6 +136,10 @@ public class SoundController : MonoBehaviour
         slider = GameObject.Find("MusicSlide");
         slidervalue = slider.GetComponent<Slider>();
         slidervalue.value = musicvalue;
+    }
+
+    public void ChangeUI(){
+        showUI = !showUI;
     }
 
     public void DIE(){

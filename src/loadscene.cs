@@ -21,8 +21,9 @@ public class loadscene : MonoBehaviour
     void Start()
     {
         soundController = GameObject.Find("SoundController");
-      // Build index 15 is treated as the level select scene; only there are buttons unlocked.
-      if(SceneManager.GetActiveScene().buildIndex == 15){
+      // Build index 15 is treated as the level select scene; only there are buttons unlocked. It
+      // opens additively over the menu, so its own scene is checked, not the active one.
+      if(gameObject.scene.buildIndex == 15){
           RestrictLevels();
       } 
       // Build indices 4 to 11 are the eight levels, matching LoadLevel1 to LoadLevel8.
