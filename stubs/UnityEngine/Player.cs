@@ -33,7 +33,7 @@ namespace UnityEngine
 		// One fixed step of 0.02 s.
 		public static void Frame()
 		{
-			SceneManager.Apply();
+			Settle();
 			frames++;
 			Component[] components = GameObject.all.SelectMany(g => g.components).ToArray();
 			foreach (Component c in components.Where(c => !c.awoken))
@@ -74,13 +74,19 @@ namespace UnityEngine
 			{
 				animator.Tick();
 			}
+			Settle();
+			Input.EndFrame();
+		}
+
+		// Destroys that are due, then the scene loads and unloads asked for.
+		static void Settle()
+		{
 			foreach (var d in destroys.ToArray().Where(d => d.time <= time + 0.001f))
 			{
 				destroys.Remove(d);
 				Kill((GameObject)d.obj);
 			}
 			SceneManager.Apply();
-			Input.EndFrame();
 		}
 
 		internal static void Kill(GameObject obj)
