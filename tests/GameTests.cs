@@ -1,5 +1,5 @@
-using System.Linq;
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -123,7 +123,7 @@ namespace UnityEngine
 			if (!methods.TryGetValue((type, name), out MethodInfo[] found))
 			{
 				methods[(type, name)] = found = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-					.Where(m => m.Name == name && m.DeclaringType != typeof(MonoBehaviour) && m.DeclaringType.IsSubclassOf(typeof(MonoBehaviour))).ToArray();
+					.Where(m => m.Name == name && m.DeclaringType.IsSubclassOf(typeof(MonoBehaviour))).ToArray();
 			}
 			if (found.Length == 0)
 			{
