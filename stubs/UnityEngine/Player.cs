@@ -36,16 +36,6 @@ namespace UnityEngine
 			Settle();
 			frames++;
 			Component[] components = GameObject.all.SelectMany(g => g.components).ToArray();
-			foreach (Component c in components.Where(c => !c.awoken))
-			{
-				c.awoken = true;
-				Call(c, "Awake", false, null);
-			}
-			foreach (Component c in components.Where(c => !c.started))
-			{
-				c.started = true;
-				Call(c, "Start", false, null);
-			}
 			foreach (Component c in components)
 			{
 				Call(c, "FixedUpdate", false, null);
@@ -78,7 +68,9 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		// Destroys that are due, then the scene loads and unloads asked for.
+		// Destroys that are due, the scene loads and unloads asked for, then Awake and Start for
+		// the components that have not had them (every Awake before any Start), so that the
+		// player's clicks and contacts between frames meet started objects.
 		static void Settle()
 		{
 			foreach (var d in destroys.ToArray().Where(d => d.time <= time + 0.001f))
@@ -87,6 +79,17 @@ namespace UnityEngine
 				Kill((GameObject)d.obj);
 			}
 			SceneManager.Apply();
+			Component[] components = GameObject.all.SelectMany(g => g.components).ToArray();
+			foreach (Component c in components.Where(c => !c.awoken))
+			{
+				c.awoken = true;
+				Call(c, "Awake", false, null);
+			}
+			foreach (Component c in components.Where(c => !c.started))
+			{
+				c.started = true;
+				Call(c, "Start", false, null);
+			}
 		}
 
 		internal static void Kill(GameObject obj)
