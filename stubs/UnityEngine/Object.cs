@@ -53,15 +53,13 @@ namespace UnityEngine
 
 		public Transform transform => gameObject.transform;
 
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public string tag => gameObject.tag;
 
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 
 		internal override bool dead => gameObject.dead;
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-		public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
 
