@@ -97,15 +97,16 @@ public class BoosterController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// Force comes from the movement set in FixedUpdate, and only while the car is not tipped
-		// past the upright range.
-		if(cantleave<=0){
+		// Force comes from the movement set in FixedUpdate, and only while the car is driven and
+		// not tipped past the upright range. It is scaled by the frame's share of a fixed step, so
+		// the push per physics step does not depend on the frame rate.
+		if(incontrol == true && cantleave<=0){
 			if(transform.rotation.z >=-.8f && transform.rotation.z <= .8){
 				if (boosted == true) 
 				{
-					GetComponent<Rigidbody2D> ().AddForce (movement * speed * 2);
+					GetComponent<Rigidbody2D> ().AddForce (movement * speed * 2 * (Time.deltaTime / Time.fixedDeltaTime));
 				} else {
-					GetComponent<Rigidbody2D> ().AddForce (movement * speed);
+					GetComponent<Rigidbody2D> ().AddForce (movement * speed * (Time.deltaTime / Time.fixedDeltaTime));
 				} 
 			}
 			// Horizontal speed is clamped to ±10. Vertical speed is left alone.

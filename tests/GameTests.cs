@@ -205,6 +205,15 @@ public class GameTests
 		Play("wait 58");
 		Press("e");
 		Assert.True(Get<BoosterController>("Booster").incontrol);
+		// Left while a direction is held, the car gets no more push and no boost.
+		Play("hold right", "wait 10");
+		Press("e");
+		var body = Get<Rigidbody2D>("Booster");
+		float speed = body.velocity.x;
+		Press("space");
+		Play("wait 5", "release right");
+		Assert.Equal(speed, body.velocity.x);
+		Assert.True(Get<BoosterController>("Booster").canboost);
 	}
 
 	[Fact]

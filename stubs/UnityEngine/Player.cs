@@ -208,6 +208,14 @@ namespace UnityEngine
 		}
 	}
 
+	// Each frame here is one fixed step.
+	public static class Time
+	{
+		public static float deltaTime => Player.step;
+
+		public static float fixedDeltaTime => Player.step;
+	}
+
 	public static class Application
 	{
 		// False once the game has quit.
