@@ -74,7 +74,7 @@ public class BoosterController : MonoBehaviour
 
 
 			// The engine loop starts the first time the car nears a standstill. isidle then
-			// latches, so the loop is not requested again each tick.
+			// latches until the car is left, so the loop is not requested again each tick.
 			if(!isidle){
 				if(GetComponent<Rigidbody2D>().velocity.x > -.1f){
 					if(GetComponent<Rigidbody2D>().velocity.x < .1f){
@@ -151,6 +151,7 @@ public class BoosterController : MonoBehaviour
 			soullocal.name = "Soul";
 			maincam.SendMessage("AttachToSpirit");
 			soundmanager.SendMessage("StopLoop");
+			isidle = false;
 			incontrol = false;
 		}
 	}

@@ -74,7 +74,8 @@ public class BumperController : MonoBehaviour
 				GetComponent<Animator>().Play("BumperMove");
 			}
 
-			// isidle latches, so the engine loop is requested once, on the first near-standstill.
+			// isidle latches until the car is left, so the engine loop is requested once a drive, on
+			// the first near-standstill.
 			if(!isidle){
 				if(GetComponent<Rigidbody2D>().velocity.x > -.1f){
 					if(GetComponent<Rigidbody2D>().velocity.x < .1f){
@@ -142,6 +143,7 @@ public class BumperController : MonoBehaviour
 			soullocal.name = "Soul";
 			maincam.SendMessage("AttachToSpirit");
 			soundmanager.SendMessage("StopLoop");
+			isidle = false;
 			incontrol = false;
 		}
 	}

@@ -24,7 +24,7 @@ public class GoalController : MonoBehaviour
 	}
 	void OnTriggerEnter2D(Collider2D other) 
 	{
-		if(other.tag == "Bumper" || other.tag == "Jumper" || other.tag == "Booster")
+		if(levelCompleted == false && (other.tag == "Bumper" || other.tag == "Jumper" || other.tag == "Booster"))
 		{
 			levelCompleted = true;
 			loadscene.currentLevel = level;

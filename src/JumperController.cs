@@ -69,7 +69,8 @@ public class JumperController : MonoBehaviour
 				}
 			}
 
-			// isidle latches, so the engine loop is requested only on the first near-standstill.
+			// isidle latches until the car is left, so the engine loop is requested only on the
+			// first near-standstill of each drive.
 			if(!isidle){
 				if(GetComponent<Rigidbody2D>().velocity.x > -.1f){
 					if(GetComponent<Rigidbody2D>().velocity.x < .1f){
@@ -143,6 +144,7 @@ public class JumperController : MonoBehaviour
 			soullocal.name = "Soul";
 			maincam.SendMessage("AttachToSpirit");
 			soundmanager.SendMessage("StopLoop");
+			isidle = false;
 			incontrol = false;
 		}
 	}
