@@ -169,7 +169,7 @@ public class BoosterController : MonoBehaviour
 	{
 		if(particletimer<=0){
 			particletimer = UnityEngine.Random.Range(10, 20);
-			var particlelocal = Instantiate(carparticles, transform.position, Quaternion.identity);
+			Instantiate(carparticles, transform.position, Quaternion.identity);
 		}
 		else{
 			particletimer--;

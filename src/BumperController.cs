@@ -163,7 +163,7 @@ public class BumperController : MonoBehaviour
 	{
 		if(particletimer<=0){
 			particletimer = UnityEngine.Random.Range(10, 20);
-			var particlelocal = Instantiate(carparticles, transform.position, Quaternion.identity);
+			Instantiate(carparticles, transform.position, Quaternion.identity);
 		}
 		else{
 			particletimer--;

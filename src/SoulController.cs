@@ -92,7 +92,7 @@ public class SoulController : MonoBehaviour
         {
             // Next particle after 10 to 19 frames, so the rate depends on frame rate.
             particletimer = Random.Range(10, 20);
-            GameObject particle = Instantiate(soulparticles, transform.position, Quaternion.identity);
+            Instantiate(soulparticles, transform.position, Quaternion.identity);
         }
         else
         {
