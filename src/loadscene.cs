@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class loadscene : MonoBehaviour
 {
     public static int currentLevel;
-    bool hasRunCoroutine;
+    bool shouldRunCoroutine;
     public static int currentLevelStars;
     public GameObject soundController;
     public Button[] levelSelectionButtons;
@@ -28,7 +28,7 @@ public class loadscene : MonoBehaviour
       } 
       // Build indices 4 to 11 are the eight levels, matching LoadLevel1 to LoadLevel8.
       if(SceneManager.GetActiveScene().buildIndex == 4 || SceneManager.GetActiveScene().buildIndex == 5 || SceneManager.GetActiveScene().buildIndex == 6 || SceneManager.GetActiveScene().buildIndex == 7 || SceneManager.GetActiveScene().buildIndex == 8 || SceneManager.GetActiveScene().buildIndex == 9 || SceneManager.GetActiveScene().buildIndex == 10 || SceneManager.GetActiveScene().buildIndex == 11){
-          hasRunCoroutine = true;
+          shouldRunCoroutine = true;
       }
     }
 
@@ -38,9 +38,9 @@ public class loadscene : MonoBehaviour
         
         // Starts the award coroutine once on the first frame, then clears the flag so it is not
         // restarted every frame.
-        if(hasRunCoroutine){
+        if(shouldRunCoroutine){
             StartCoroutine(DisplayStarAward());
-            hasRunCoroutine = false;
+            shouldRunCoroutine = false;
         }
     }
 
