@@ -20,7 +20,7 @@ public class GoalController : MonoBehaviour
 		{
 			timer++;
 		}
-		timerText.text = string.Empty + timer/60;
+		timerText.text = "" + timer/60;
 	}
 	void OnTriggerEnter2D(Collider2D other) 
 	{
